@@ -59,7 +59,7 @@ public class Authenticate : MonoBehaviour
                     // Asks for one player-centered, all-time public entry to read this player's
                     // leaderboard score.
                     PlayGamesPlatform.Instance.LoadScores(
-                        "YOUR_LEADERBOARD_ID",
+                        "CgkIg5KfgooKEAIQAQ",
                         LeaderboardStart.PlayerCentered,
                         1,
                         LeaderboardCollection.Public,

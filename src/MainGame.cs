@@ -38,6 +38,7 @@ public class MainGame : MonoBehaviour
         GlobalState.PlayerSelectedColors.Clear();
         GameOverScreen.SetActive(false);
         GlobalState.gameOver = false;
+        GlobalState.roundEnded = false;
         GlobalState.GamePaused = false;
         GlobalState.currLives = 3;
         GlobalState.scalableCurrRound = 0;
