@@ -63,18 +63,23 @@ public static class Host
         }
     }
 
-    /// <summary>Runs one frame, then prints each object shown or hidden and each text changed.</summary>
+    /// <summary>
+    /// Runs one frame, then prints each object shown or hidden and each text changed; a scene just loaded is first
+    /// drawn after its Start, on the next frame.
+    /// </summary>
     static void Frame()
     {
+        var scene = Engine.objects.FirstOrDefault();
         Engine.Step(FrameSeconds);
+        if (Engine.objects.FirstOrDefault() != scene) return;
         foreach (var gameObject in Engine.objects)
         {
             var text = gameObject.GetComponent<TextMeshProUGUI>()?.text;
             var now = gameObject.activeInHierarchy ? text ?? "" : null;
-            if (now == seen.GetValueOrDefault(gameObject)) continue;
-            Debug.Log((now == null ? "hidden " : seen.GetValueOrDefault(gameObject) == null ? "shown " : "") + gameObject.name +
-                (now != null && text != null ? $": \"{text}\"" : ""));
+            var before = seen.GetValueOrDefault(gameObject);
+            if (now == before) continue;
             seen[gameObject] = now;
+            Debug.Log((now == null ? "hidden " : before == null ? "shown " : "") + gameObject.name + (now != null && text != null ? $": \"{text}\"" : ""));
         }
     }
 }

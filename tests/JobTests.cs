@@ -91,13 +91,15 @@ public class JobTests
     public void MenuGradientsRunAcrossAndBackInTwiceTheirDuration()
     {
         var background = Engine.objects.Single(o => o.name == "Background");
-        var title = Engine.objects.Single(o => o.name == "Title");
+        var backgroundKeys = background.GetComponent<BackgroudnGradientMainMenu>().Background.colorKeys;
+        var titleKeys = Engine.objects.Single(o => o.name == "Title").GetComponent<BackgroundGradient>().Background.colorKeys;
+        var title = Shown("Title Text").GetComponent<TextMeshProUGUI>();
         Run("wait 10");
-        Near(background.GetComponent<BackgroudnGradientMainMenu>().Background.colorKeys[^1].color, background.GetComponent<Image>().color);
-        Near(title.GetComponent<BackgroundGradient>().Background.colorKeys[^1].color, Shown("Title Text").GetComponent<TextMeshProUGUI>().color);
+        Near(backgroundKeys[^1].color, background.GetComponent<Image>().color);
+        Near(titleKeys[^1].color, title.color);
         Run("wait 10");
-        Near(background.GetComponent<BackgroudnGradientMainMenu>().Background.colorKeys[0].color, background.GetComponent<Image>().color);
-        Near(title.GetComponent<BackgroundGradient>().Background.colorKeys[0].color, Shown("Title Text").GetComponent<TextMeshProUGUI>().color);
+        Near(backgroundKeys[0].color, background.GetComponent<Image>().color);
+        Near(titleKeys[0].color, title.color);
     }
 
     [Fact]
