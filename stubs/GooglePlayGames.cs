@@ -80,6 +80,7 @@ namespace GooglePlayGames
             LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback) =>
             callback(new LeaderboardScoreData { PlayerScore = new Score { value = scores.GetValueOrDefault(leaderboardId) } });
 
-        public void ShowLeaderboardUI() => Debug.Log("Leaderboard:" + string.Concat(scores.Select(s => $" {s.Key}={s.Value}")));
+        public void ShowLeaderboardUI() =>
+            Debug.Log("Leaderboard:" + (scores.Count == 0 ? " no scores yet" : string.Concat(scores.Select(s => $" {s.Key}={s.Value}"))));
     }
 }
