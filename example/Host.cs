@@ -71,7 +71,11 @@ public static class Host
     {
         var scene = Engine.objects.FirstOrDefault();
         Engine.Step(FrameSeconds);
-        if (Engine.objects.FirstOrDefault() != scene) return;
+        if (Engine.objects.FirstOrDefault() != scene)
+        {
+            seen.Clear();
+            return;
+        }
         foreach (var gameObject in Engine.objects)
         {
             var text = gameObject.GetComponent<TextMeshProUGUI>()?.text;
