@@ -65,7 +65,7 @@ public class Authenticate : MonoBehaviour
                         LeaderboardCollection.Public,
                         LeaderboardTimeSpan.AllTime,
                         (LeaderboardScoreData data) => {
-                            GlobalState.highScore = (int)data.PlayerScore.value;
+                            GlobalState.highScore = (int)(data.PlayerScore?.value ?? 0);
                     });
                 }
             });

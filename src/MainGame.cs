@@ -126,6 +126,7 @@ public class MainGame : MonoBehaviour
             GlobalState.currLives = 3;
             GlobalState.currScore = 0;
             GlobalState.scalableCurrRound = 0;
+            NumberOfSegments = 4;
             GlobalState.LastColors.Clear();
             GlobalState.PlayerSelectedColors.Clear();
             GameOverScreen.SetActive(false);

@@ -78,7 +78,7 @@ namespace GooglePlayGames
 
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
             LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback) =>
-            callback(new LeaderboardScoreData { PlayerScore = new Score { value = scores.GetValueOrDefault(leaderboardId) } });
+            callback(new LeaderboardScoreData { PlayerScore = scores.TryGetValue(leaderboardId, out var value) ? new Score { value = value } : null });
 
         public void ShowLeaderboardUI() =>
             Debug.Log("Leaderboard:" + (scores.Count == 0 ? " no scores yet" : string.Concat(scores.Select(s => $" {s.Key}={s.Value}"))));
