@@ -29,11 +29,11 @@ public class CameraMain : MonoBehaviour
 					{
 						beep.Play();
 						// ButtonLightId indexes Lights, so it must be within the list's range.
-						int curtree = raycastHit.transform.gameObject.GetComponent<Listen>().ButtonLightId;
-						Lights[curtree].SetActive(true);
-						GlobalState.PlayerSelectedColors.Add(curtree);
+						int lightId = raycastHit.transform.gameObject.GetComponent<Listen>().ButtonLightId;
+						Lights[lightId].SetActive(true);
+						GlobalState.PlayerSelectedColors.Add(lightId);
 						hits++;
-						StartCoroutine(DeactivateLightInSeconds(Lights[curtree], 1f));
+						StartCoroutine(DeactivateLightInSeconds(Lights[lightId], 1f));
 					}
 				}
 			}

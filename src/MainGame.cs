@@ -316,20 +316,20 @@ public class MainGame : MonoBehaviour
 
                     // This builds text such as "Game Over\n\n Total Score: 120\n HighScore(NEW!) :
                     // 120".
-                    string nagykonto = "Game Over\n\n Total Score: " + GlobalState.currScore.ToString() + "\n HighScore";
+                    string gameOverMessage = "Game Over\n\n Total Score: " + GlobalState.currScore.ToString() + "\n HighScore";
 
                     if (newRecord)
                     {
-                        nagykonto += "(NEW!) : ";
+                        gameOverMessage += "(NEW!) : ";
                     }
                     else
                     {
-                        nagykonto += ": ";
+                        gameOverMessage += ": ";
                     }
 
-                    nagykonto += GlobalState.highScore.ToString();
+                    gameOverMessage += GlobalState.highScore.ToString();
 
-                    gameOverText.text = nagykonto;
+                    gameOverText.text = gameOverMessage;
 
 
                     // Set last, so the block below does not start another sequence.
