@@ -63,19 +63,19 @@ public class MainGame : MonoBehaviour
     IEnumerator FlashSegmentText()
     {
         LevelUp.Play();
-        segmentsText.GetComponent<TextMeshProUGUI>().color = Color.red;
+        segmentsText.color = Color.red;
 
         yield return new WaitForSeconds(0.5f);
 
-        segmentsText.GetComponent<TextMeshProUGUI>().color = Color.white;
+        segmentsText.color = Color.white;
 
         yield return new WaitForSeconds(0.5f);
 
-        segmentsText.GetComponent<TextMeshProUGUI>().color = Color.red;
+        segmentsText.color = Color.red;
 
         yield return new WaitForSeconds(0.5f);
 
-        segmentsText.GetComponent<TextMeshProUGUI>().color = Color.white;
+        segmentsText.color = Color.white;
     }
 
     void Update()
