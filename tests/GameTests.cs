@@ -14,14 +14,14 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Each job of the game as a user runs it: the example's scenes and frame loop, driven by its typed commands.
+/// The game as a user plays it: the example's scenes and frame loop, driven by its typed commands.
 /// </summary>
-public class JobTests
+public class GameTests
 {
     const string Leaderboard = "CgkIg5KfgooKEAIQAQ";
     readonly StringWriter output = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         // The game, the stand-ins and the host keep their state in static fields: each test starts from a clean one.
         var types = new[] { typeof(GlobalState), typeof(Host), typeof(Engine), typeof(Input), typeof(PlayerPrefs), typeof(Social), typeof(PlayGamesPlatform), typeof(Advertisement), typeof(Analytics) };
